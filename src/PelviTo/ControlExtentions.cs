@@ -1,0 +1,36 @@
+using System;
+using System.Windows.Forms;
+
+namespace PelviTo
+{
+    public static class ControlExtentions
+    {
+        public static void InvokeIfNeeded(this Control control, Action doit)
+        {
+            // InvokeRequired is true when the caller is on a thread other than the one that
+            // created the control's handle; Invoke then blocks until the action has run there.
+            if (control.InvokeRequired)
+            {
+                control.Invoke((Delegate)doit);
+            }
+            else
+            {
+                doit();
+            }
+        }
+
+        public static void InvokeIfNeeded<T>(this Control control, Action<T> doit, T arg)
+        {
+            if (control.InvokeRequired)
+            {
+                // The argument travels in an object array and is matched to T when the delegate
+                // runs on the control's thread.
+                control.Invoke((Delegate)doit, new object[] { arg });
+            }
+            else
+            {
+                doit(arg);
+            }
+        }
+    }
+}
