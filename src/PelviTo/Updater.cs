@@ -19,7 +19,7 @@ namespace PelviTo
     public partial class Updater : Form
     {
         public static int TimeoutFTP = 30000;
-        static string httpBasePath = "http://203.0.113.10/";
+        static string httpBasePath = Environment.GetEnvironmentVariable("PELVITO_HTTP_BASE") ?? "http://203.0.113.10/";
         public static WebClient client = new WebClient();
         string configFileName = "launch_config.xml";
         string destPath;
@@ -44,7 +44,7 @@ namespace PelviTo
 
         private void Updater_Shown(object sender, EventArgs e)
         {
-            string targetFolder = @"C:\Program Files\Oktell\Client";
+            string targetFolder = Environment.GetEnvironmentVariable("PELVITO_INSTALL_FOLDER") ?? @"C:\Program Files\Oktell\Client";
 
 
             //если запускается не из Program Files, то в эту папку скопировать все данные
