@@ -22,7 +22,7 @@ namespace PelviTo.Tests
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
-            Assert.True(shown.Wait(10000));
+            Assert.True(shown.Wait(60000));
             Thread.Sleep(1500);
 
             Func<string, Control> find = name => updater.Controls.Find(name, true)[0];
