@@ -75,6 +75,7 @@ namespace PelviTo
                 Process pr2 = new Process();
                 pr2.StartInfo.FileName = destPlauncherFile;
                 pr2.StartInfo.WorkingDirectory = targetFolder;
+                pr2.StartInfo.Arguments = string.Join(" ", args);
                 pr2.Start();
                 Application.Exit();
             }

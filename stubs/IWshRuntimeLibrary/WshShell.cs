@@ -1,6 +1,7 @@
 // Stand-in for the Windows Script Host shell (a COM class that Mono cannot load).
-// Only what Updater.OnLaunch calls: the desktop folder, and a shortcut that Save()
-// writes at FullName as plain text (target path, working directory, description).
+// Only what Updater.OnLaunch calls: the desktop folder (made when missing, as Windows
+// has one), and a shortcut that Save() writes at FullName as plain text (target path,
+// working directory, description).
 using System;
 using System.IO;
 
@@ -20,7 +21,7 @@ namespace IWshRuntimeLibrary
     {
         public object Item(ref object index)
         {
-            return (string)index == "Desktop" ? Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) : null;
+            return (string)index == "Desktop" ? Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory)).FullName : null;
         }
     }
 
