@@ -9,9 +9,11 @@ namespace PelviTo
         {
             // InvokeRequired is true when the caller is on a thread other than the one that
             // created the control's handle; Invoke then blocks until the action has run there.
-            if (control.InvokeRequired)
+            // Both are asked of the control's window, since a control still hidden has no handle.
+            Control window = control.TopLevelControl ?? control;
+            if (window.InvokeRequired)
             {
-                control.Invoke((Delegate)doit);
+                window.Invoke((Delegate)doit);
             }
             else
             {
