@@ -1,20 +1,22 @@
 using System;
 using System.Threading;
 using System.Windows.Forms;
-using PelviTo;
 using Xunit;
 
 namespace PelviTo.Tests
 {
+    // The real Updater window in this process, up to the point where it would launch.
+    [Collection("launcher")]
     public class UpdaterWindowTests
     {
-        [Fact]
-        public void ShownWindowCountsDownAndCancelStopsIt()
+        Updater updater;
+        Thread ui;
+
+        void Show()
         {
             Environment.SetEnvironmentVariable("PELVITO_INSTALL_FOLDER", Application.StartupPath);
-            Updater updater = null;
             var shown = new ManualResetEventSlim();
-            var ui = new Thread(() =>
+            ui = new Thread(() =>
             {
                 updater = new Updater(new string[0]);
                 updater.Shown += (s, e) => shown.Set();
@@ -23,25 +25,53 @@ namespace PelviTo.Tests
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
             Assert.True(shown.Wait(60000));
-            Thread.Sleep(1500);
+            Install.WaitFor(() => (bool)updater.Invoke((Func<bool>)(() => Find("btnCancelAutoLogin").Visible)), 10);
+        }
 
-            Func<string, Control> find = name => updater.Controls.Find(name, true)[0];
-            updater.Invoke((Action)(() =>
-            {
-                Assert.StartsWith("Вход через: ", find("lblAutoLoginContdown").Text);
-                Assert.True(find("btnLogin").Visible);
-                ((Button)find("btnCancelAutoLogin")).PerformClick();
-                Assert.True(find("gbExtraAction").Enabled);
-            }));
-            Thread.Sleep(AutoLoginDelayMs);
-            updater.Invoke((Action)(() =>
-            {
-                Assert.Equal("Текущее действие: Ожидание входа", find("lblAction").Text);
-                updater.Close();
-            }));
+        void CancelAutoLogin()
+        {
+            updater.Invoke((Action)(() => ((Button)Find("btnCancelAutoLogin")).PerformClick()));
+        }
+
+        Control Find(string name)
+        {
+            return updater.Controls.Find(name, true)[0];
+        }
+
+        void Close()
+        {
+            updater.Invoke((Action)(() => updater.Close()));
             Assert.True(ui.Join(10000));
         }
 
-        const int AutoLoginDelayMs = 6000;
+        [Fact]
+        public void ShownWindowCountsDownAndCancelStopsIt()
+        {
+            Show();
+            updater.Invoke((Action)(() =>
+            {
+                Assert.StartsWith("Вход через: ", Find("lblAutoLoginContdown").Text);
+                Assert.True(Find("btnLogin").Visible);
+                Assert.False(Find("gbExtraAction").Enabled);
+            }));
+            CancelAutoLogin();
+            updater.Invoke((Action)(() => Assert.True(Find("gbExtraAction").Enabled)));
+            Thread.Sleep(6000);
+            updater.Invoke((Action)(() => Assert.Equal("Текущее действие: Ожидание входа", Find("lblAction").Text)));
+            Close();
+        }
+
+        [Fact]
+        public void InvokeIfNeededRunsTheActionOnTheWindowThread()
+        {
+            Show();
+            CancelAutoLogin();
+
+            // A control still hidden has no handle of its own: the action runs on the window's thread all the same.
+            Thread ran = null;
+            Find("btnErrorRun").InvokeIfNeeded(() => ran = Thread.CurrentThread);
+            Assert.Same(ui, ran);
+            Close();
+        }
     }
 }
