@@ -31,15 +31,17 @@ namespace PelviTo.Tests
         }
 
         [Fact]
-        public void UnpackUpdateZipExtractsOverExistingFiles()
+        public void UnpackUpdateZipExtractsOverExistingFilesAndFillsTheBar()
         {
             string folder = Served.NewFolder();
             string client = Path.Combine(folder, "Plugins", "[7cf9e6a1-3ece-4c3f-b526-628f62f19055]", "Files", "TIT_Client.exe");
             Directory.CreateDirectory(Path.GetDirectoryName(client));
             File.WriteAllText(client, "old");
 
-            Updater.UnpackUpdateZip(served.Launcher("update.upd"), folder);
+            var bar = new ProgressBar();
+            Updater.UnpackUpdateZip(served.Launcher("update.upd"), folder, bar);
 
+            Assert.Equal(bar.Maximum, bar.Value);
             Assert.Equal(File.ReadAllBytes(Path.Combine(Served.Top, "stubs", "client", "bin", "Debug", "net48", "Client.exe")), File.ReadAllBytes(client));
         }
 

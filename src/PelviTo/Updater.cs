@@ -492,7 +492,7 @@ namespace PelviTo
             string destPath = string.IsNullOrEmpty(pDestPath) ? Application.StartupPath : pDestPath;
 
             ZipFile files = ZipFile.Read(pSourceFile);
-            pb?.InvokeIfNeeded(() => { pb.Maximum = files.Count; });
+            pb?.InvokeIfNeeded(() => { pb.Maximum = files.Count(f => !f.IsDirectory); });
             ZipEntry singleEntry = null;
 
             int cntFileProcessed = 0;
