@@ -1,11 +1,8 @@
 using System;
 using System.Diagnostics;
-using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading;
-using System.Windows.Forms;
 
 namespace PelviTo.Tests
 {
@@ -28,12 +25,14 @@ namespace PelviTo.Tests
         }
 
         /// <summary>Starts PelviTo.exe from the folder, as a user would; the settings point at this install.</summary>
-        public void Start(string folder, string args = "")
+        public void Start(string folder, string args = "", string httpBase = null)
         {
             var start = new ProcessStartInfo("mono", "\"" + Path.Combine(folder, "PelviTo.exe") + "\" " + args) { UseShellExecute = false, WorkingDirectory = folder };
             start.EnvironmentVariables["HOME"] = Home;
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             start.EnvironmentVariables["PELVITO_INSTALL_FOLDER"] = Folder;
+            if (httpBase != null)
+                start.EnvironmentVariables["PELVITO_HTTP_BASE"] = httpBase;
             Process.Start(start).Dispose();
         }
 
@@ -53,25 +52,20 @@ namespace PelviTo.Tests
             }
         }
 
-        /// <summary>Clicks the Updater's button in the launcher's window, scaled as the window is.</summary>
-        public static void Click(string button)
+        /// <summary>The launcher's visible control with that text, once it shows (Mono names each control's X window after its text).</summary>
+        public static string Shown(string text)
         {
-            Point center;
-            Size design;
-            using (var form = new Updater(new string[0]))
-            {
-                Control control = form.Controls.Find(button, true)[0];
-                center = new Point(control.Width / 2, control.Height / 2);
-                for (; control != form; control = control.Parent)
-                    center.Offset(control.Location);
-                design = form.ClientSize;
-            }
-            string window = Xdotool("search --sync --onlyvisible --name \"TT Launcher\"").Split('\n')[0];
-            Thread.Sleep(1000); // the buttons are shown once the window is
-            Match size = Regex.Match(Xdotool("getwindowgeometry " + window), @"(\d+)x(\d+)");
-            int x = center.X * int.Parse(size.Groups[1].Value) / design.Width;
-            int y = center.Y * int.Parse(size.Groups[2].Value) / design.Height;
-            Xdotool("mousemove --window " + window + " " + x + " " + y + " click 1");
+            string window = null;
+            WaitFor(() => (window = Xdotool("search --onlyvisible --name .").Split('\n')
+                .FirstOrDefault(id => id != "" && Xdotool("getwindowname " + id) == text + "\n")) != null, 30);
+            return window;
+        }
+
+        public static void Click(string text)
+        {
+            string window = Shown(text);
+            Thread.Sleep(500);
+            Xdotool("mousemove 0 0 mousemove --window " + window + " 10 10 click 1");
             Thread.Sleep(500);
         }
 

@@ -81,8 +81,8 @@ namespace PelviTo.Tests
                 install.Start(install.Folder);
                 if (cause == "btnForceUpdate")
                 {
-                    Install.Click("btnCancelAutoLogin");
-                    Install.Click("btnForceUpdate");
+                    Install.Click("Отменить вход");
+                    Install.Click("Принудительное обновление");
                 }
 
                 Install.WaitFor(() => install.Started(install.Plugin).Length > 0);
@@ -106,8 +106,8 @@ namespace PelviTo.Tests
                 install.Start(install.Folder);
                 if (cause == "btnReinstall")
                 {
-                    Install.Click("btnCancelAutoLogin");
-                    Install.Click("btnReinstall");
+                    Install.Click("Отменить вход");
+                    Install.Click("Переустановка программы");
                 }
 
                 Install.WaitFor(() => served.Asked("update_full.upd") == 1);
@@ -154,23 +154,38 @@ namespace PelviTo.Tests
         }
 
         [Fact]
-        public void LaunchThatFailsLeavesTheWindowOpenAndTheErrorButtonStartsTheClient()
+        public void ServerDownShowsTheMessageAndTheLaunchGoesOnWithTheLocalConfig()
+        {
+            served.Reset();
+            using (var install = new Install(served, populated: true))
+            {
+                File.Copy(served.Launcher("launch_config.xml"), Path.Combine(install.Folder, "launch_config.xml"));
+
+                install.Start(install.Folder, httpBase: "http://127.0.0.1:9");
+                Install.Click("OK");
+
+                Install.WaitFor(() => install.Started(install.Plugin).Length > 0);
+                Assert.True(File.Exists(Path.Combine(install.Folder, "launch_config.xml")));
+            }
+        }
+
+        [Fact]
+        public void LaunchThatFailsShowsTheErrorAndItsButtonStartsTheClientAnyway()
         {
             served.Reset("pluginexe", "Missing.exe");
             using (var install = new Install(served, populated: true))
             {
                 install.Start(install.Folder);
-                Install.Click("btnCancelAutoLogin");
-                Install.Click("btnLogin");
+                Install.Click("Отменить вход");
+                Install.Click("Войти");
 
-                // The update has no Missing.exe, so starting it throws.
-                Install.WaitFor(() => served.Asked("update.upd") == 1, 10);
-                Thread.Sleep(3000);
+                // The update has no Missing.exe, so starting it throws, and the window stays.
+                Install.Shown("Запустить не смотря на ошибки");
+                Assert.Equal(1, served.Asked("update.upd"));
                 Assert.True(install.Running());
-                Assert.False(File.Exists(Path.Combine(install.Plugin, "Missing.exe")));
 
                 File.Copy(Path.Combine(install.Plugin, "TIT_Client.exe"), Path.Combine(install.Plugin, "Missing.exe"));
-                Install.Click("btnErrorRun");
+                Install.Click("Запустить не смотря на ошибки");
                 Install.WaitFor(() => install.Started(install.Plugin).Length > 0, 10);
                 Assert.StartsWith("Missing.exe\t", install.Started(install.Plugin)[0]);
             }

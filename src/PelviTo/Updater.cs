@@ -218,7 +218,7 @@ namespace PelviTo
 
                 try
                 {
-                    client.DownloadFile(httpBasePath + httpConfigFile, System.IO.Path.Combine(Application.StartupPath, configFileName));
+                    File.WriteAllBytes(System.IO.Path.Combine(Application.StartupPath, configFileName), client.DownloadData(httpBasePath + httpConfigFile));
                 }
                 catch (System.Exception ex)
                 {
