@@ -306,7 +306,7 @@ namespace PelviTo
                     if (isFullUpdate)
                     {
                         DownloadAndUnpackUpate("update_full.upd", true, "", pbMain, lblAction, null);
-                        Application.Restart();
+                        this.InvokeIfNeeded(() => { Application.Restart(); });
                     }
                     else
                     {
