@@ -108,10 +108,12 @@ namespace PelviTo.Tests
                     Install.Click("Переустановка программы");
                 }
 
-                Install.WaitFor(() => served.Asked("update_full.upd") == 1);
-                served.Set("clear_directory", "0");
+                // clear_directory stays 1 on the server: the restarted launcher has it in its own
+                // config already, so it neither clears nor updates again.
                 Install.WaitFor(() => served.Asked("launch_config.xml") == 2 && install.Started(install.Plugin).Length > 0);
+                Install.WaitFor(() => !install.Running(), 30);
                 Assert.Equal(1, served.Asked("update_full.upd"));
+                Assert.Single(install.Started(install.Plugin));
                 Assert.Equal(cause == "clear_directory", !File.Exists(stale));
             }
         }

@@ -261,7 +261,7 @@ namespace PelviTo
                 }
 
 
-                if (remoteConfigXML.Element("clear_directory").Value == "1")
+                if (remoteConfigXML.Element("clear_directory").Value == "1" && LocalConfigXML.Element("clear_directory").Value != "1")
                 {
                     DirectoryInfo dir = new DirectoryInfo(destPath);
 
@@ -307,6 +307,7 @@ namespace PelviTo
                     {
                         DownloadAndUnpackUpate("update_full.upd", true, "", pbMain, lblAction, null);
                         this.InvokeIfNeeded(() => { Application.Restart(); });
+                        return;
                     }
                     else
                     {
