@@ -67,9 +67,9 @@ namespace PelviTo
 
                 string destPlauncherFile = Path.Combine(targetFolder, "PelviTo.exe");
                 File.Copy(Path.Combine(Application.StartupPath, "PelviTo.exe"), destPlauncherFile, true);
-                if (File.Exists("install_config.xml"))
+                if (File.Exists(Path.Combine(Application.StartupPath, "install_config.xml")))
                     File.Copy(Path.Combine(Application.StartupPath, "install_config.xml"), Path.Combine(targetFolder, "install_config.xml"), true);
-                if (File.Exists("launch_config.xml"))
+                if (File.Exists(Path.Combine(Application.StartupPath, "launch_config.xml")))
                     File.Copy(Path.Combine(Application.StartupPath, "launch_config.xml"), Path.Combine(targetFolder, "launch_config.xml"), true);
 
                 Process pr2 = new Process();
@@ -80,7 +80,7 @@ namespace PelviTo
                 Application.Exit();
             }
 
-            if (File.Exists("install_config.xml"))
+            if (File.Exists(Path.Combine(Application.StartupPath, "install_config.xml")))
             {
                 isRemoteUser = true;
             }
@@ -90,7 +90,7 @@ namespace PelviTo
 
             Task t = new Task(() =>
             {
-                if (File.Exists("install_config.xml"))
+                if (File.Exists(Path.Combine(Application.StartupPath, "install_config.xml")))
                 {
                     isRemoteUser = true;
                 }
@@ -227,7 +227,7 @@ namespace PelviTo
 
 
                 XElement remoteConfigXML;
-                using (System.IO.FileStream fs = new System.IO.FileStream(configFileName, FileMode.Open))
+                using (System.IO.FileStream fs = new System.IO.FileStream(System.IO.Path.Combine(Application.StartupPath, configFileName), FileMode.Open))
                 {
                     remoteConfigXML = XElement.Load(fs);
                     fs.Close();
@@ -382,6 +382,7 @@ namespace PelviTo
             }
             catch (Exception ex)
             {
+                isLaunched = false;
                 this.InvokeIfNeeded(() => { txtError.Text = ex.Message; btnErrorRun.Visible = true; });
             }
         }
@@ -408,7 +409,7 @@ namespace PelviTo
 
             if (autoUnpack)
             {
-                UnpackUpdateZip(pFile, "", pb, pl);
+                UnpackUpdateZip(targetFileName, "", pb, pl);
             }
 
             return (int)Math.Round((((float)result / (float)1024) / (float)ptsum), 0);
@@ -511,7 +512,11 @@ namespace PelviTo
             }
             catch (Exception exc)
             {
-                System.Windows.Forms.MessageBox.Show("Ошбика распаковки файла " + singleEntry.FileName);
+                System.Windows.Forms.MessageBox.Show("Ошбика распаковки файла " + singleEntry?.FileName);
+            }
+            finally
+            {
+                files.Dispose();
             }
         }
 
