@@ -108,8 +108,8 @@ namespace PelviTo.Tests
                     Install.Click("Переустановка программы");
                 }
 
-                // clear_directory stays 1 on the server: the restarted launcher has it in its own
-                // config already, so it neither clears nor updates again.
+                // A clear_directory of 1 stays on the server: the restarted launcher has it in its
+                // own config already, so it neither clears nor updates again.
                 Install.WaitFor(() => served.Asked("launch_config.xml") == 2 && install.Started(install.Plugin).Length > 0);
                 Install.WaitFor(() => !install.Running(), 30);
                 Assert.Equal(1, served.Asked("update_full.upd"));
