@@ -57,26 +57,24 @@ namespace PelviTo
 
                     // Broadcasting Full Access to all users
                     var securityIdentifier = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
-                    var sid = securityIdentifier.Translate(typeof(NTAccount));
-                    var adminAccountName = sid.Value;
-                    ds.AddAccessRule(new FileSystemAccessRule(adminAccountName, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow));
+                    var everyoneAccountName = securityIdentifier.Translate(typeof(NTAccount)).Value;
+                    ds.AddAccessRule(new FileSystemAccessRule(everyoneAccountName, FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow));
 
-                    var target1Folder = Directory.CreateDirectory(targetFolder, ds);
-                    target1Folder.SetAccessControl(ds);
+                    Directory.CreateDirectory(targetFolder, ds).SetAccessControl(ds);
                 }
 
-                string destPlauncherFile = Path.Combine(targetFolder, "PelviTo.exe");
-                File.Copy(Path.Combine(Application.StartupPath, "PelviTo.exe"), destPlauncherFile, true);
+                string destLauncherFile = Path.Combine(targetFolder, "PelviTo.exe");
+                File.Copy(Path.Combine(Application.StartupPath, "PelviTo.exe"), destLauncherFile, true);
                 if (File.Exists(Path.Combine(Application.StartupPath, "install_config.xml")))
                     File.Copy(Path.Combine(Application.StartupPath, "install_config.xml"), Path.Combine(targetFolder, "install_config.xml"), true);
                 if (File.Exists(Path.Combine(Application.StartupPath, "launch_config.xml")))
                     File.Copy(Path.Combine(Application.StartupPath, "launch_config.xml"), Path.Combine(targetFolder, "launch_config.xml"), true);
 
-                Process pr2 = new Process();
-                pr2.StartInfo.FileName = destPlauncherFile;
-                pr2.StartInfo.WorkingDirectory = targetFolder;
-                pr2.StartInfo.Arguments = string.Join(" ", args);
-                pr2.Start();
+                Process installedLauncher = new Process();
+                installedLauncher.StartInfo.FileName = destLauncherFile;
+                installedLauncher.StartInfo.WorkingDirectory = targetFolder;
+                installedLauncher.StartInfo.Arguments = string.Join(" ", args);
+                installedLauncher.Start();
                 Application.Exit();
             }
 
