@@ -244,14 +244,9 @@ namespace PelviTo
                 //Скачивание нового лаунчера
                 try
                 {
-                    string targetBeginDir = Path.Combine(Application.StartupPath, "PelviTo_new.exe");
+                    string newLauncherFile = Path.Combine(Application.StartupPath, "PelviTo_new.exe");
 
-                    DateTime start = DateTime.Now;
-
-                    client.DownloadFile(httpBasePath + LocalConfigXML.Element("launchexehttp").Value, targetBeginDir);
-
-                    DateTime end = DateTime.Now;
-
+                    client.DownloadFile(httpBasePath + LocalConfigXML.Element("launchexehttp").Value, newLauncherFile);
                 }
                 catch
                 {
@@ -344,10 +339,9 @@ namespace PelviTo
                 string sLaunchArgs = "";
                 if (isRemoteUser)
                 {
-                    string registryAutoRun = @"SOFTWARE\PelviTo";
-                    RegistryKey registry = Registry.CurrentUser.CreateSubKey(registryAutoRun);
+                    string registryKeyPath = @"SOFTWARE\PelviTo";
+                    RegistryKey registry = Registry.CurrentUser.CreateSubKey(registryKeyPath);
                     registry.SetValue("isRemote", "1");
-                    string r = registry.GetValue("isRemote").ToString();
 
                     sLaunchArgs = "remote_user";
                 }
@@ -370,7 +364,7 @@ namespace PelviTo
                 catch { }
 
                 System.Diagnostics.Process app = new System.Diagnostics.Process();
-                app.StartInfo.FileName = System.IO.Path.Combine(new string[] { destPath + plugin_exe });
+                app.StartInfo.FileName = destPath + plugin_exe;
                 app.StartInfo.Arguments = sLaunchArgs;
                 if (isRemoteUser)
                     app.StartInfo.Verb = "runas";
