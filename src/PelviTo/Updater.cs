@@ -388,23 +388,21 @@ namespace PelviTo
             curPb = pb;
             client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(client_DownloadProgressChanged);
             pb?.InvokeIfNeeded(() => { pb.Maximum = 100; });
-            var t2 = client.DownloadFileTaskAsync(httpBasePath + "/launcher/" + pFile, targetFileName);
-            t2.ConfigureAwait(true).GetAwaiter().GetResult();
+            client.DownloadFileTaskAsync(httpBasePath + "/launcher/" + pFile, targetFileName).GetAwaiter().GetResult();
 
             DateTime end = DateTime.Now;
-            double ptsum = (int)(end - start).TotalSeconds;
-            if (ptsum < 1)
-                ptsum = 1;
+            double downloadSeconds = (int)(end - start).TotalSeconds;
+            if (downloadSeconds < 1)
+                downloadSeconds = 1;
 
-            FileInfo fi = new FileInfo(targetFileName);
-            var result = fi.Length;
+            var fileSize = new FileInfo(targetFileName).Length;
 
             if (autoUnpack)
             {
                 UnpackUpdateZip(targetFileName, "", pb, pl);
             }
 
-            return (int)Math.Round((((float)result / (float)1024) / (float)ptsum), 0);
+            return (int)Math.Round((float)fileSize / 1024 / (float)downloadSeconds, 0);
         }
 
 
