@@ -483,30 +483,30 @@ namespace PelviTo
 
             string destPath = string.IsNullOrEmpty(pDestPath) ? Application.StartupPath : pDestPath;
 
-            ZipFile files = ZipFile.Read(pSourceFile);
-            pb?.InvokeIfNeeded(() => { pb.Maximum = files.Count(f => !f.IsDirectory); });
-            ZipEntry singleEntry = null;
+            ZipFile zip = ZipFile.Read(pSourceFile);
+            pb?.InvokeIfNeeded(() => { pb.Maximum = zip.Count(f => !f.IsDirectory); });
+            ZipEntry currentEntry = null;
 
             int cntFileProcessed = 0;
             try
             {
-                foreach (ZipEntry entry in files.Where(f => !f.IsDirectory))
+                foreach (ZipEntry entry in zip.Where(f => !f.IsDirectory))
                 {
-                    singleEntry = entry;
+                    currentEntry = entry;
                     entry.Extract(destPath, ExtractExistingFileAction.OverwriteSilently);
 
                     cntFileProcessed++;
                     pb?.InvokeIfNeeded(() => { pb.Value = cntFileProcessed; });
-                    singleEntry = null;
+                    currentEntry = null;
                 }
             }
-            catch (Exception exc)
+            catch (Exception)
             {
-                System.Windows.Forms.MessageBox.Show("Ошбика распаковки файла " + singleEntry?.FileName);
+                System.Windows.Forms.MessageBox.Show("Ошбика распаковки файла " + currentEntry?.FileName);
             }
             finally
             {
-                files.Dispose();
+                zip.Dispose();
             }
         }
 
