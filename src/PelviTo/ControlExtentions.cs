@@ -13,7 +13,7 @@ namespace PelviTo
             Control window = control.TopLevelControl ?? control;
             if (window.InvokeRequired)
             {
-                window.Invoke((Delegate)doit);
+                window.Invoke(doit);
             }
             else
             {
@@ -27,7 +27,7 @@ namespace PelviTo
             {
                 // The argument travels in an object array and is matched to T when the delegate
                 // runs on the control's thread.
-                control.Invoke((Delegate)doit, new object[] { arg });
+                control.Invoke(doit, new object[] { arg });
             }
             else
             {
