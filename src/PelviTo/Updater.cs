@@ -11,7 +11,6 @@ namespace PelviTo
     using System.Diagnostics;
     using DotRas;
     using Microsoft.Win32;
-    using Microsoft.CSharp.RuntimeBinder;
     using System.Security.AccessControl;
     using System.Security.Principal;
     using System.Security.Cryptography;
