@@ -33,7 +33,7 @@ namespace PelviTo
         static ProgressBar curPb;
         bool isRemoteUser = false;
 
-        object lauchLock = 1;
+        object lauchLock = new object();
         public Updater(string[] args)
         {
             InitializeComponent();
